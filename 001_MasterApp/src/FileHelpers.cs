@@ -10,6 +10,7 @@ using System.Linq;
 using System.IO;
 using System.IO.Compression;
 using System.Reflection;
+using FileAccess = PCLStorage.FileAccess;
 
 namespace MasterApp
 {
@@ -740,6 +741,7 @@ namespace MasterApp
 
                             Stream ostream = await theActualFile.OpenAsync(FileAccess.ReadAndWrite);
                             entStream.CopyTo(ostream);
+                            ostream.Dispose();
                         }
                     }
 
@@ -834,6 +836,7 @@ namespace MasterApp
             Stream ostream = await theActualFile.OpenAsync(FileAccess.ReadAndWrite);
 
             entStream.CopyTo(ostream);
+            ostream.Dispose();
 
             return true;
         }

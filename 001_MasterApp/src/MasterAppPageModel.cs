@@ -14,7 +14,6 @@ using MasterApp.Pages;
 using MasterApp.Models;
 using MasterApp.@static.Models;
 using Plugin.Multilingual;
-using MasterApp.constants;
 
 namespace MasterApp
 {

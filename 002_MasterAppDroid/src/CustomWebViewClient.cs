@@ -3,6 +3,7 @@ using Android.App;
 using Android.Net;
 using Android.Webkit;
 using Xamarin.Forms;
+using WebView = Android.Webkit.WebView;
 namespace MasterApp.Droid
 {
     public class CustomWebViewClient : WebViewClient
