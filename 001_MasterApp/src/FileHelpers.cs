@@ -539,7 +539,7 @@ namespace MasterApp
                     mimeType = "image/jpeg";
                     break;
                 case "png":
-                    mimeType = "image/jpeg";
+                    mimeType = "image/png";
                     break;
                 case "mp4":
                     mimeType = "video/mp4";

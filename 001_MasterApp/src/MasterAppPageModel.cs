@@ -401,6 +401,7 @@ namespace MasterApp
 
         public void showFooter(bool show)
         {
+            footer.IsVisible = show;
         }
 
         public void showHeaderButtons(bool show)
