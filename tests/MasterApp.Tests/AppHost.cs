@@ -34,6 +34,7 @@ namespace MasterApp.Tests
             var ready = new ManualResetEventSlim();
             new Thread(() => { Looper.PrepareMainLooper(); ready.Set(); Looper.Loop(); }) { IsBackground = true }.Start();
             ready.Wait();
+            Forms.Init(new MasterApp.Droid.MainActivity(), null);
         }
 
         public MasterAppPage Page;
