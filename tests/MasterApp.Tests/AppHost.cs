@@ -80,6 +80,7 @@ namespace MasterApp.Tests
         /// </summary>
         public static AppHost StartLoggedIn(string name = "ben", string password = "Winter2026")
         {
+            AppProperties.APIModeDev = false;
             AppProperties.UserName = name;
             AppProperties.UserPassword = password;
             Assert.True(new RestService().userLoginXP().Result);

@@ -117,7 +117,7 @@ namespace MasterApp.Tests
         }
 
         [Fact]
-        public void MenuItemOpensItsUrlUnderItsLayoutRule()
+        public void MenuItemOpensItsUrlUnderItsLayoutRuleOrRoutesToItsScreen()
         {
             var app = StartLoggedIn();
             app.TapMenuItem("Neues\r\nSpiel");
@@ -128,6 +128,10 @@ namespace MasterApp.Tests
             WaitFor(() => app.Browser().Url == Constants.baseWebURL + "/xd_app/profile", "the profile page");
             Assert.True(app.Visible("Header"));
             Assert.False(app.Visible("Burger"));
+
+            app.TapMenuItem("Datenschutz");
+            WaitFor(() => app.Visible("Privacy"), "the privacy screen");
+            Assert.Equal(Constants.baseWebURL + "/datenschutzerklaerung", Browser(Ui(() => app.Find<PrivacyView>("Privacy").FindByName<ZoomWebViewWK>("webview"))).Url);
         }
 
         [Fact]
