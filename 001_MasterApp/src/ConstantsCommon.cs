@@ -246,16 +246,16 @@ namespace MasterApp
         public static string WP_Endpoint_Survey_UploadFilePath = "get_download_path";
 
         /// <summary>
-        /// Built from baseURL at type initialization, like WP_callback and URL_LOGIN_REDIRECT.
-        /// Reassign it after baseURL is changed.
+        /// Built at type initialization from the app's site root, Constants.baseWebURL, like
+        /// URL_LOGIN_REDIRECT. Reassign both after Constants.baseWebURL is changed.
         /// </summary>
-        public static string Mantis_RestUrl = baseURL + "/apis/mantis/api/";
+        public static string Mantis_RestUrl = Constants.baseWebURL + "/apis/mantis/api/";
         public static int Mantis_projectID = 1;
         public static string Mantis_End_INSERT = "insert_issue";
 
         public static string URL_News = "";
         public static string URL_Feedback = "";
-        public static string URL_LOGIN_REDIRECT = baseURL + "/app-login/";
+        public static string URL_LOGIN_REDIRECT = Constants.baseWebURL + "/app-login/";
         public static string URL_Password = "";
         public static string URL_PasswordFogotten = "";
 

@@ -214,15 +214,14 @@ namespace MasterApp
                         if (navItem.meta_name != null && navItem.meta_name != "")
                         {
                             // Compares the first three digits once dots are removed. For example,
-                            // "2.4.1" becomes 241 and "2.5" becomes "25", which throws on
-                            // Substring(0,3). A meta value that fails to parse stays at -1, so it
-                            // never triggers.
+                            // "2.4.1" becomes 241. A meta value that fails to parse, or has fewer
+                            // than three digits such as "2.5", stays at -1, so it never triggers.
                             int appVersion = System.Convert.ToInt32(Tools.getAppVersion().Replace(".", "").Substring(0, 3));
-                            string metaVer = navItem.meta_name.Replace(".", "").Substring(0, 3);
+                            string metaVer = navItem.meta_name.Replace(".", "");
                             int metaVerInt = -1;
                             try
                             {
-                                metaVerInt = System.Convert.ToInt32(metaVer);
+                                metaVerInt = System.Convert.ToInt32(metaVer.Substring(0, 3));
                             } catch(System.Exception) {}
 
                             if (appVersion < metaVerInt)
@@ -328,7 +327,7 @@ namespace MasterApp
 
                         if (navItem.hasChildren) {
                             
-                            int countSubmenu = navItem.children.Count;
+                            int countSubmenu = navItem.children.FindAll(c => c.hide_element != 1 && !(c.meta_name == "gdrive_folder" && AppProperties.UserGDriveURL == "")).Count;
                             int j = 0;
                             foreach (NavItemModel submenu in navItem.children) {
                                                                 
@@ -347,10 +346,7 @@ namespace MasterApp
                                 if(submenu.show_on_startup == 1 && SettingsLocal.Default.startUpInfoShown < 1)
                                 {
                                     SettingsLocal.Default.startUpInfoShown++;
-                                    // The argument order differs from the top-level calls, so
-                                    // show_header_footer and open_new_window land in different
-                                    // parameter positions.
-                                    nc.TapCommandExecute("webview", submenu.url, submenu.title, null, submenu.show_header_footer, submenu.open_new_window, 0);
+                                    nc.TapCommandExecute("webview", submenu.url, submenu.title, null, 0, submenu.show_header_footer, submenu.open_new_window);
                                 }
                                 if (skip2 && submenu.hide_element != 1)
                                 {
@@ -358,9 +354,8 @@ namespace MasterApp
                                     HorizontalNavItem menu2 = new HorizontalNavItem(submenu.title, submenu.url, submenu.icon, submenu);
 
                                     // The edge style is 1 for the first, 2 for middle and 3 for
-                                    // the last submenu, and 0 for a single one. j counts only kept
-                                    // submenus while countSubmenu counts all of them, so the last
-                                    // kept submenu may never get 3.
+                                    // the last submenu, and 0 for a single one. j and countSubmenu
+                                    // both count only kept submenus.
                                     int r = 0;
 
                                     // http://stackoverflow.com/a/31110804

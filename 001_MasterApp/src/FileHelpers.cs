@@ -70,10 +70,9 @@ namespace MasterApp
             }
             catch (Exception)
             {
+                return false;
             }
 
-            // Returns true even when serializing or writing failed, because the exception is
-            // swallowed.
             return true;
         }
 
@@ -420,6 +419,7 @@ namespace MasterApp
                 rem = new ResultElementModel();
                 rem.mid = model.id;
                 rem.l_urls = new List<URLModel>();
+                rm.result.Add(rem);
             }
 
             PositionModel pm = new PositionModel();
@@ -432,7 +432,6 @@ namespace MasterApp
 
             rem.l_urls.Add(u);
 
-            rm.result.Add(rem);
             // The creation stamp is the position's time string, which getURLModelByTimeString
             // later uses to find this entry.
             u.created = pm.time;
@@ -446,6 +445,10 @@ namespace MasterApp
             var rm = this.loadResultFromFile(model.sid);
 
             var rem = this.getResultModelWithMID(model.id, rm.result);
+            if (rem == null)
+            {
+                return false;
+            }
 
             URLModel u = this.getURLModelByTimeString(timestring, rem.l_urls);
 
@@ -503,10 +506,10 @@ namespace MasterApp
 
             IFolder folder = FileSystem.Current.LocalStorage;
 
-            await folder.CreateFolderAsync("tmp-upload", CreationCollisionOption.OpenIfExists);
+            IFolder tmpFolder = await folder.CreateFolderAsync("tmp-upload", CreationCollisionOption.OpenIfExists);
 
             // ReplaceExisting means a second upload with the same name overwrites the first.
-            var file = await folder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting); //creates a new file based on the name provided
+            var file = await tmpFolder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting); //creates a new file based on the name provided
             using (var s = await file.OpenAsync(FileAccess.ReadAndWrite))
             {
                 sourceStream.CopyTo(s); //copies the selected file stream to the newly created file stream
@@ -702,7 +705,7 @@ namespace MasterApp
             string htmlPath = baseFolderName + "/index.html";
             try
             {
-                ZipArchive unzippedFiles = new ZipArchive(await file.OpenAsync(FileAccess.Read), ZipArchiveMode.Read, true, null);
+                ZipArchive unzippedFiles = new ZipArchive(await file.OpenAsync(FileAccess.Read), ZipArchiveMode.Read, false, null);
 
                 foreach (ZipArchiveEntry entry in unzippedFiles.Entries)
                 {
@@ -719,7 +722,7 @@ namespace MasterApp
 
                             // Cuts the entry name off the full path to leave the folder part. For
                             // example "css/site.css" gives "css/".
-                            string partialPathWithoutFileName = FullName.Replace(fileName, "");
+                            string partialPathWithoutFileName = FullName.Substring(0, FullName.Length - fileName.Length);
 
                             string[] folderArr = partialPathWithoutFileName.Split('/');
 
@@ -742,10 +745,12 @@ namespace MasterApp
                             Stream ostream = await theActualFile.OpenAsync(FileAccess.ReadAndWrite);
                             entStream.CopyTo(ostream);
                             ostream.Dispose();
+                            entStream.Dispose();
                         }
                     }
 
                 }
+                unzippedFiles.Dispose();
             }
             catch (Exception)
             {
@@ -837,6 +842,7 @@ namespace MasterApp
 
             entStream.CopyTo(ostream);
             ostream.Dispose();
+            entStream.Dispose();
 
             return true;
         }

@@ -436,11 +436,11 @@ namespace MasterApp
             }
 
             {
-                // page is set only by some cases, so for the others it is left from an earlier tap
-                // or is still null when DisplayAlert is reached.
+                // page is set only by some cases, so for the others it is left from an earlier tap,
+                // or, before any such tap, the home page that the tap popped to shows the alert.
                 if (!Network.hasConnectivity())
                 {
-                    await page.DisplayAlert("Netzwerk", "Es besteht keine Internetverbindung. Um alle Funktionen der Xperts App nutzen zu können ist eine Vernindung zum Internet zwingend erforderlich.", "OK");
+                    await (page ?? (ContentPage)that.GetPageFromCache<MasterAppPageModel>()).DisplayAlert("Netzwerk", "Es besteht keine Internetverbindung. Um alle Funktionen der Xperts App nutzen zu können ist eine Vernindung zum Internet zwingend erforderlich.", "OK");
                 }
 
             }

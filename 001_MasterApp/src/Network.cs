@@ -64,9 +64,9 @@ namespace MasterApp
             // as 25.
             MessagingCenter.Subscribe<INetwork, long[]>(this, "FileTransferProgress", (sender, args) => {
                 actProgressSize = totalProgressSize - args[0];
-                // totalSizeDownloadFiles is set only by getDownloadFilesSize. While it is 0, the
-                // division is skipped and the raw args are forwarded on
-                // "FileTransferProgressClean" for single-file listeners.
+                // totalSizeDownloadFiles is set by getDownloadFilesSize and reset to 0 when a
+                // single-file download starts. While it is 0, the division is skipped and the raw
+                // args are forwarded on "FileTransferProgressClean" for single-file listeners.
                 if (totalSizeDownloadFiles > 0)
                 {
                     actProgressPercent = Math.Round((1 - ((double)actProgressSize / totalSizeDownloadFiles)), 2) * 100;
@@ -112,6 +112,7 @@ namespace MasterApp
 
         public void downloadFile(string uri, string localPath)
         {
+            totalSizeDownloadFiles = 0;
             extNet.downloadFile(uri, localPath);
         }
 
@@ -121,6 +122,7 @@ namespace MasterApp
         /// </summary>
         public async Task<bool> downloadFileAsync(string uri, string localPath, bool awaitCall = true)
         {
+            totalSizeDownloadFiles = 0;
             try
             {
                 if (awaitCall)

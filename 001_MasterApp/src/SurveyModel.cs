@@ -90,7 +90,7 @@ namespace MasterApp
         {
             var modArr = this.modules.ToArray();
 
-            Array arr = new Array[modArr.Length];
+            Array arr = new Array[Math.Max(modArr.Length - 1, 0)];
             
             for(int i = 1; i < modArr.Length; i++)
             {

@@ -22,7 +22,7 @@ namespace MasterApp
 
 		public static string addLoginRedirect(string url)
 		{
-			url = ConstantsCommon.URL_LOGIN_REDIRECT + "?redir=" + url;
+			url = ConstantsCommon.URL_LOGIN_REDIRECT + "?redir=" + System.Net.WebUtility.UrlEncode(url);
 			return url;
 		}
 
@@ -113,7 +113,7 @@ namespace MasterApp
 
 			if (redirectTo)
 			{
-				url = string.Format("{0}&redir={1}", url, redirectionURL);
+				url = string.Format("{0}&redir={1}", url, System.Net.WebUtility.UrlEncode(redirectionURL));
 			}
 
 
@@ -380,7 +380,7 @@ namespace MasterApp
 						catsOfSurvey = survey.extra.categories_sub_2;
 					}
 
-					foreach (var catToCheck in catsOfSurvey)
+					foreach (var catToCheck in catsOfSurvey ?? new List<string>())
 					{
 						if (catToCheck == cat && !ret.Contains(cat))
 						{
@@ -415,7 +415,7 @@ namespace MasterApp
 					curCats = survey.extra.categories_sub_2;
 				}
 
-				foreach (var catToCheck in curCats)
+				foreach (var catToCheck in curCats ?? new List<string>())
 				{
 					if (catToCheck == cat || (ConstantsCommon.alwaysShowAllFiters && (cat == MasterApp.Resources.AppResource.All || cat == "Titel")))
 					{
@@ -463,11 +463,11 @@ namespace MasterApp
 				string[] arrURL = url.Split('/');
 				string site = arrURL[0];
 				string idStr = "";
-				if ((arrURL[1] != null) && (arrURL[1].Contains("?id=")))
+				if ((arrURL.Length > 1) && (arrURL[1].Contains("?id=")))
 				{
 					idStr = arrURL[1].Replace("?id=", "");
 				}
-				return Int32.Parse(idStr);
+				return Int32.TryParse(idStr, out int id) ? id : 0;
 			}
 			return 0;
 		}

@@ -121,7 +121,7 @@ namespace MasterApp
 		public void openPDFWithGoogle(String url)
 		{
 
-			url = googleString + url;
+			url = googleString + System.Net.WebUtility.UrlEncode(url);
 
 			webView.Source = url;
 		}

@@ -12,6 +12,8 @@ namespace MasterApp.Droid
          public override bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request)
         {
             var uri = request.Url;
+            // The login token goes only to the app's own site, never to other hosts.
+            var headers = string.Equals(uri.Host, new System.Uri(Constants.baseWebURL).Host, StringComparison.OrdinalIgnoreCase) ? ConstantsCommon.headers : new System.Collections.Generic.Dictionary<string, string>();
             ConstantsCommon.lastURLs.Add(uri.ToString());
             if (ConstantsCommon.firstAndroidWebViewLoad)
             {
@@ -19,7 +21,7 @@ namespace MasterApp.Droid
                 {
                     ConstantsCommon.firstAndroidWebViewLoad = false;
                 }
-                view.LoadUrl(uri.ToString(), ConstantsCommon.headers);
+                view.LoadUrl(uri.ToString(), headers);
                 oldURL = uri.ToString();
                 return true;
             }
@@ -35,13 +37,13 @@ namespace MasterApp.Droid
             }
             if ((Constants.navigationOpened) && (uri.ToString() != oldURL)&&!uri.ToString().EndsWith("xd_app/game"))
             {
-                view.LoadUrl(uri.ToString(), ConstantsCommon.headers);
+                view.LoadUrl(uri.ToString(), headers);
             }
             oldURL = uri.ToString();
             
             if (uri.ToString().EndsWith(".pdf"))
             {
-                view.LoadUrl("https://drive.google.com/viewerng/viewer?embedded=true&url=" + uri);
+                view.LoadUrl("https://drive.google.com/viewerng/viewer?embedded=true&url=" + System.Net.WebUtility.UrlEncode(uri.ToString()));
             }
             return true;
         }

@@ -128,6 +128,8 @@ namespace Android.Net
 
         public static Uri Parse(string uriString) => new Uri(uriString);
 
+        public string Host => System.Uri.TryCreate(text, System.UriKind.Absolute, out var uri) ? uri.Host : null;
+
         public override string ToString() => text;
     }
 }

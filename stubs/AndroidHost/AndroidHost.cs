@@ -23,13 +23,16 @@ public static class AndroidHost
     }
 
     /// <summary>
-    /// Points Constants.baseURL, baseURLDev and baseWebURL at origin, each keeping its path.
+    /// Points Constants.baseURL, baseURLDev and baseWebURL, and the URLs built from baseWebURL, at origin,
+    /// each keeping its path.
     /// </summary>
     public static void UseServer(string origin)
     {
         Constants.baseURL = Rebase(Constants.baseURL, origin);
         Constants.baseURLDev = Rebase(Constants.baseURLDev, origin);
         Constants.baseWebURL = Rebase(Constants.baseWebURL, origin);
+        ConstantsCommon.Mantis_RestUrl = Rebase(ConstantsCommon.Mantis_RestUrl, origin);
+        ConstantsCommon.URL_LOGIN_REDIRECT = Rebase(ConstantsCommon.URL_LOGIN_REDIRECT, origin);
     }
 
     public static string Rebase(string url, string origin)

@@ -39,7 +39,7 @@ namespace Plugin.Connectivity
 
     public static class CrossConnectivity
     {
-        public static IConnectivity Current { get; } = new MachineConnectivity();
+        public static IConnectivity Current { get; set; } = new MachineConnectivity();
     }
 
     class MachineConnectivity : IConnectivity

@@ -46,7 +46,10 @@ namespace MasterApp.Tests
             Assert.NotEqual(new RestService().encodeString("Winter 2026", 0), new RestService().encodeString("Winter 2026", 1));
 
             Assert.Equal("https://www.portal.example/a?b=1&fromapp=0&userid=12", WebService.addURLParameters("https://www.portal.example/a?b=1", true, false));
-            Assert.EndsWith("&redir=https://www.portal.example/quiz", WebService.addURLParameters("https://www.portal.example/quiz", false, true, true));
+            var redirect = WebService.addURLParameters("https://www.portal.example/quiz?runde=2&frage=5", false, true, true);
+            Assert.StartsWith(Constants.baseWebURL + "/app-login?fromapp=1&", redirect);
+            Assert.Equal("https://www.portal.example/quiz?runde=2&frage=5", Query(redirect)["redir"]);
+            Assert.Equal(Constants.baseWebURL + "/app-login/?redir=https%3A%2F%2Fwww.portal.example%2Fquiz%3Frunde%3D2", WebService.addLoginRedirect("https://www.portal.example/quiz?runde=2"));
         }
 
         [Fact]
@@ -66,6 +69,8 @@ namespace MasterApp.Tests
         {
             Assert.Equal(42, Tools.getIDfromAppURL("xperts://page/?id=42"));
             Assert.Equal(0, Tools.getIDfromAppURL("https://www.portal.example/?id=42"));
+            Assert.Equal(0, Tools.getIDfromAppURL("xperts://page"));
+            Assert.Equal(0, Tools.getIDfromAppURL("xperts://page/"));
             Assert.Equal("https://a.example/x", Tools.getURLfromAppURL("xperts://page/x/" + WebUtility.UrlEncode("&url=https://a.example/x")));
             Assert.Equal("", Tools.getURLfromAppURL("xperts://page/x"));
             Assert.Equal("Neues\r\nSpiel", Tools.ReplaceBRwithNewline("Neues<br />Spiel"));
@@ -80,7 +85,8 @@ namespace MasterApp.Tests
             var surveys = new List<SurveyModel>
             {
                 new SurveyModel { id = 1, extra = new SurveyExtra { categories_main = new List<string> { "Sport" }, categories_sub = new List<string> { "Fußball" } } },
-                new SurveyModel { id = 2, extra = new SurveyExtra { categories_main = new List<string> { "Kultur" }, categories_sub = new List<string> { "Theater" } } }
+                new SurveyModel { id = 2, extra = new SurveyExtra { categories_main = new List<string> { "Kultur" }, categories_sub = new List<string> { "Theater" } } },
+                new SurveyModel { id = 3, extra = new SurveyExtra { categories_main = new List<string> { "Sport" } } }
             };
             var categories = Tools.convert2DStringListToArray(new List<List<string>>
             {
@@ -89,7 +95,8 @@ namespace MasterApp.Tests
 
             Assert.Equal(new[] { "Titel", "Sport", "Kultur" }, Tools.filterCategories(surveys, categories, 0));
             Assert.Equal(new[] { 2 }, Tools.filterSurveysByCategory(surveys, "Kultur", 1).Select(s => s.id));
-            Assert.Equal(new[] { 1, 2 }, Tools.filterSurveysByCategory(surveys, "Alle", 1).Select(s => s.id));
+            Assert.Equal(new[] { 1, 2, 3 }, Tools.filterSurveysByCategory(surveys, "Alle", 1).Select(s => s.id));
+            Assert.Equal(new[] { 2 }, Tools.filterSurveysByCategory(surveys, "Theater", 2).Select(s => s.id));
             Assert.Equal(new[] { "Fußball" }, Tools.filterSubCategoriesByMainCategory(new List<string> { "Fußball", "Theater" }, surveys, "Sport", 2, 1));
         }
 
@@ -104,6 +111,7 @@ namespace MasterApp.Tests
                 new NavItemModel("Nicht auf Android", "https://www.portal.example/3", "i.png") { hide_android = 1 },
                 new NavItemModel("Drive", "https://www.portal.example/4", "i.png") { meta_name = "gdrive_folder" },
                 new NavItemModel("Leer", "", "i.png") { meta_name = "show" },
+                new NavItemModel("Kurze Version", "https://www.portal.example/7", "i.png") { show_on_startup = 1, meta_name = "2.5" },
                 new NavItemModel("Neuer als die App", "https://www.portal.example/info", "i.png") { meta_name = "INFO_kl_200" },
                 new NavItemModel("Genau diese App", "https://www.portal.example/5", "i.png") { meta_name = "INFO_gl_100" },
                 new NavItemModel("Aelter als die App", "https://www.portal.example/6", "i.png") { meta_name = "INFO_gr_100" }
@@ -112,7 +120,7 @@ namespace MasterApp.Tests
             Ui(() => DisplayHelper.createMainMenu((int)DisplayHelper.MenuType.LIST, null, container, new StackLayout(), items,
                 new ObservableCollection<MasterAppPageModel.SimpleItem>(), SettingsLocal.Default.NavigationControl, app.Page));
 
-            Assert.Equal(new[] { "Sichtbar", "Neuer als die App", "Genau diese App" },
+            Assert.Equal(new[] { "Sichtbar", "Kurze Version", "Neuer als die App", "Genau diese App" },
                 Ui(() => container.Children.Select(item => ((HorizontalNavItem)item).FindByName<Label>("Label").Text).ToArray()));
             WaitFor(() => app.Browser().Url == "https://www.portal.example/info", "the startup notice");
             Assert.Equal(1, SettingsLocal.Default.startUpInfoShown);

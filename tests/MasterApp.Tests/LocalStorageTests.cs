@@ -61,6 +61,7 @@ namespace MasterApp.Tests
             files.saveSurveyToFile(survey);
             var loaded = files.loadSurveyFromFile(77);
             Assert.Equal(new[] { 0, 1, 0, 2 }, loaded.modules.Select(page => page.Count));
+            Assert.Equal(new[] { 1, 0, 2 }, loaded.getModulesArray().Cast<ModuleModel[]>().Select(page => page.Length));
 
             var sections = loaded.createSectionPageModelArray();
             Assert.Equal(new[] { 1 }, sections[0][0].Select(m => m.id));

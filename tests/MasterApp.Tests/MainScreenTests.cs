@@ -1,7 +1,12 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using MasterApp.Pages.Views;
+using Plugin.Connectivity;
+using Plugin.Connectivity.Abstractions;
 using Plugin.Share;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 using ZXing;
 using ZXing.Common;
@@ -116,6 +121,34 @@ namespace MasterApp.Tests
             WaitFor(() => menu.TranslationX == 360 && content.TranslationX == 0, "the menu to close");
         }
 
+        class Offline : IConnectivity
+        {
+            public bool IsConnected => false;
+            public IEnumerable<ConnectionType> ConnectionTypes => new ConnectionType[0];
+            public Task<bool> IsReachable(string host, int msTimeout = 5000) => Task.FromResult(false);
+            public event System.EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
+        }
+
+        [Fact]
+        public void FirstTapWithoutNetworkShowsTheOfflineAlert()
+        {
+            var app = Start();
+            var alerts = new List<string>();
+            var connectivity = CrossConnectivity.Current;
+            CrossConnectivity.Current = new Offline();
+            MessagingCenter.Subscribe<Page, AlertArguments>(alerts, Page.AlertSignalName, (page, args) => alerts.Add(args.Title));
+            try
+            {
+                app.Tap("Burger");
+                WaitFor(() => alerts.Contains("Netzwerk"), "the offline alert");
+            }
+            finally
+            {
+                CrossConnectivity.Current = connectivity;
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(alerts, Page.AlertSignalName);
+            }
+        }
+
         [Fact]
         public void MenuItemOpensItsUrlUnderItsLayoutRuleOrRoutesToItsScreen()
         {
@@ -220,7 +253,11 @@ namespace MasterApp.Tests
             Assert.True(app.Visible("Header"));
 
             Ui(() => browser.FollowLink(Constants.baseWebURL + "/files/regeln.pdf"));
-            Assert.Equal("https://drive.google.com/viewerng/viewer?embedded=true&url=" + Constants.baseWebURL + "/files/regeln.pdf", browser.Url);
+            Assert.Equal("https://drive.google.com/viewerng/viewer?embedded=true&url=" + System.Net.WebUtility.UrlEncode(Constants.baseWebURL + "/files/regeln.pdf"), browser.Url);
+
+            Ui(() => browser.FollowLink("https://www.portal.example/verband"));
+            Assert.Equal("https://www.portal.example/verband", browser.Url);
+            Assert.DoesNotContain("XD-LOGIN-TOKEN", browser.Loads.Last().Headers.Keys);
         }
 
         [Fact]

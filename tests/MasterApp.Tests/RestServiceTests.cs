@@ -1,3 +1,5 @@
+using System.IO;
+using System.Net;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -57,6 +59,24 @@ namespace MasterApp.Tests
 
             Assert.True(await service.userLogoutXP());
             Assert.Equal(4, (await service.GetAllNavItems()).burger.Count);
+        }
+
+        [Fact]
+        public async Task BugReportIsPostedToTheBugTrackerOfTheSite()
+        {
+            using (var tracker = new HttpListener())
+            {
+                tracker.Prefixes.Add(AppHost.Origin + "/apis/mantis/api/");
+                tracker.Start();
+                var request = tracker.GetContextAsync();
+                var filed = new WebService().fileBug(new BugModel { summary = "Absturz" });
+                Assert.Same(request, await Task.WhenAny(request, filed));
+                var context = await request;
+                Assert.Equal("/apis/mantis/api/insert_issue", context.Request.Url.AbsolutePath);
+                Assert.Contains("\"summary\":\"Absturz\"", new StreamReader(context.Request.InputStream).ReadToEnd());
+                context.Response.Close();
+                Assert.True(await filed);
+            }
         }
 
         [Fact]

@@ -83,7 +83,7 @@ namespace MasterApp.Pages.Views
             else
             {
                 // Leaf items open their URL in the web view instead of expanding.
-                SettingsLocal.Default.NavigationControl.TapCommandExecute("webview", navItem.url, navItem.title,null,navItem.show_header_footer,navItem.open_new_window);
+                SettingsLocal.Default.NavigationControl.TapCommandExecute("webview", navItem.url, navItem.title,null,0,navItem.show_header_footer,navItem.open_new_window);
             }
         }
         /// <summary>
