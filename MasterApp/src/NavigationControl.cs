@@ -19,7 +19,7 @@ namespace MasterApp
 	/// </summary>
 	public class NavigationControl
     {
-        private BasePageModel that;
+        private BasePageModel pageModel;
         private IBasePage<MasterAppPageModel> homePage;
         private ContentPage page;
         ZXingScannerPage scanPage;
@@ -27,9 +27,9 @@ namespace MasterApp
         /// The page stack is created on first use and always holds "home" once this constructor has
         /// run.
         /// </summary>
-        public NavigationControl(BasePageModel t)
+        public NavigationControl(BasePageModel pageModel)
         {
-            that = t;
+            this.pageModel = pageModel;
 
 
             if (SettingsLocal.Default.PageStack == null)
@@ -72,16 +72,16 @@ namespace MasterApp
 
             // The current page is read before popping to root, so the "currPage != homePage"
             // checks below compare against the page that was showing when the tap happened.
-            IBasePage<BasePageModel> currPage = that.GetCurrentPage();
+            IBasePage<BasePageModel> currPage = pageModel.GetCurrentPage();
             bool pop = false;
-            if (currPage == that.GetPageFromCache<MasterAppPageModel>())
+            if (currPage == pageModel.GetPageFromCache<MasterAppPageModel>())
             {
                 pop = false;
             }
 
             // This has to come before the switch, because the pushes below expect an empty
             // navigation stack. It also makes "home" the only key left.
-            await that.PopPagesToRootAsync(false, true);
+            await pageModel.PopPagesToRootAsync(false, true);
             SettingsLocal.Default.PageStack.Clear();
             SettingsLocal.Default.PageStack.Add("home");
 
@@ -119,7 +119,7 @@ namespace MasterApp
                 case "dev-settings":
                     {
 
-                        homePage = that.GetPageFromCache<MasterAppPageModel>();
+                        homePage = pageModel.GetPageFromCache<MasterAppPageModel>();
                         if (currPage != homePage)
                         {
                             page = (ContentPage)homePage;
@@ -134,7 +134,7 @@ namespace MasterApp
                 case "privacy":
                     {
 
-                        homePage = that.GetPageFromCache<MasterAppPageModel>();
+                        homePage = pageModel.GetPageFromCache<MasterAppPageModel>();
                         if (currPage != homePage)
                         {
                             page = (ContentPage)homePage;
@@ -148,7 +148,7 @@ namespace MasterApp
                 case "logout":
                     {
 
-                        homePage = that.GetPageFromCache<MasterAppPageModel>();
+                        homePage = pageModel.GetPageFromCache<MasterAppPageModel>();
                         if (currPage != homePage)
                         {
                             page = (ContentPage)homePage;
@@ -165,7 +165,7 @@ namespace MasterApp
 
                 case "login":
                     {
-                        homePage = that.GetPageFromCache<MasterAppPageModel>();
+                        homePage = pageModel.GetPageFromCache<MasterAppPageModel>();
                         if (currPage != homePage)
                         {
                             page = (ContentPage)homePage;
@@ -178,7 +178,7 @@ namespace MasterApp
                     }
                 case "footer_right":
                     {
-                        homePage = that.GetPageFromCache<MasterAppPageModel>();
+                        homePage = pageModel.GetPageFromCache<MasterAppPageModel>();
                         if (currPage != homePage)
                         {
                             page = (ContentPage)homePage;
@@ -192,7 +192,7 @@ namespace MasterApp
                 
                 case "burger":
                     {
-                        homePage = that.GetPageFromCache<MasterAppPageModel>();
+                        homePage = pageModel.GetPageFromCache<MasterAppPageModel>();
                         if (choice == "burger")
                         {
                             await homePage.GetPageModel().toggleMenu();
@@ -231,7 +231,7 @@ namespace MasterApp
                             choice = "webview";
                         }
 
-                        homePage = that.GetPageFromCache<MasterAppPageModel>();
+                        homePage = pageModel.GetPageFromCache<MasterAppPageModel>();
                         if (currPage != homePage)
                         {
                             page = (ContentPage)homePage;
@@ -256,7 +256,7 @@ namespace MasterApp
                     }
                 case "settings":
                     {
-                        homePage = that.GetPageFromCache<MasterAppPageModel>();
+                        homePage = pageModel.GetPageFromCache<MasterAppPageModel>();
                         if (currPage != homePage)
                         {
                             page = (ContentPage)homePage;
@@ -270,7 +270,7 @@ namespace MasterApp
                 // Push failures are swallowed, yet the key is still added, so the list can name a
                 // page that never appeared.
                 case "imprint":
-                    Xamvvm.IBasePage<ImprintPageModel> newPages = that.GetPageFromCache<ImprintPageModel>();
+                    Xamvvm.IBasePage<ImprintPageModel> newPages = pageModel.GetPageFromCache<ImprintPageModel>();
                     page = (ContentPage)newPages;
 
                     if (newPages != currPage)
@@ -279,7 +279,7 @@ namespace MasterApp
                         {
 
 
-                            await that.PushPageAsync<BasePageModel, ImprintPageModel>(newPages, (v) => { v.Init(MasterApp.Resources.AppResource.Legal);  }, Constants.isAnimated);
+                            await pageModel.PushPageAsync<BasePageModel, ImprintPageModel>(newPages, (v) => { v.Init(MasterApp.Resources.AppResource.Legal);  }, Constants.isAnimated);
                             }
                         catch (Exception ex)
                         {
@@ -295,11 +295,11 @@ namespace MasterApp
                     AppProperties.PushMessagesNew = 0;
                     AppProperties.PushArchiveLastVisited = DateTime.Now;
                     MessagingCenter.Send<string>("setMenuIcons", "setMenuIcons");
-                    Xamvvm.IBasePage<WebViewPageModel> newPage = that.GetPageFromCache<WebViewPageModel>();
+                    Xamvvm.IBasePage<WebViewPageModel> newPage = pageModel.GetPageFromCache<WebViewPageModel>();
                     page = (ContentPage)newPage;
                     try
                     {
-                        await that.PushPageAsync<BasePageModel, WebViewPageModel>(newPage, (v) => { v.Init(Constants.URL_News, "Xperts-Mitteilungen", 0); }, Constants.isAnimated);
+                        await pageModel.PushPageAsync<BasePageModel, WebViewPageModel>(newPage, (v) => { v.Init(Constants.URL_News, "Xperts-Mitteilungen", 0); }, Constants.isAnimated);
                     }
                     catch (Exception ex)
                     {
@@ -311,18 +311,18 @@ namespace MasterApp
                 case "feedback":
 
                     
-                    Xamvvm.IBasePage<WebViewPageModel> newPages2 = that.GetPageFromCache<WebViewPageModel>();
+                    Xamvvm.IBasePage<WebViewPageModel> newPages2 = pageModel.GetPageFromCache<WebViewPageModel>();
                     page = (ContentPage)newPages2;
 
                     if (newPages2 != currPage)
                     {
-                        // pop is never true in the code shown, so no extra pop happens here.
+                        // pop is never set to true, so no extra pop happens here.
                         if (pop)
                         {
-                            await that.PopPageAsync(false);
+                            await pageModel.PopPageAsync(false);
                         }
 
-                        await that.PushPageAsync<BasePageModel, WebViewPageModel>(newPages2, (v) => { v.Init(ConstantsCommon.URL_Feedback, "Ihre Meinung", 0); }, Constants.isAnimated);
+                        await pageModel.PushPageAsync<BasePageModel, WebViewPageModel>(newPages2, (v) => { v.Init(ConstantsCommon.URL_Feedback, "Ihre Meinung", 0); }, Constants.isAnimated);
                     }
                     SettingsLocal.Default.PageStack.Add("webview");
                     break;
@@ -407,7 +407,7 @@ namespace MasterApp
                             }
                             else
                             {
-                                newPages2 = that.GetPageFromCache<WebViewPageModel>();
+                                newPages2 = pageModel.GetPageFromCache<WebViewPageModel>();
                                 page = (ContentPage)newPages2;
 
                                 if (newPages2 != currPage)
@@ -416,11 +416,11 @@ namespace MasterApp
                                     {
                                         if (pop)
                                         {
-                                            await that.PopPageAsync(true);
+                                            await pageModel.PopPageAsync(true);
                                         }
                                         title = "Fachverband Muster e.V.";
 
-                                        await that.PushPageAsync<BasePageModel, WebViewPageModel>(newPages2, (v) => { v.Init(url, title, showHeaderFooter); }, Constants.isAnimated);
+                                        await pageModel.PushPageAsync<BasePageModel, WebViewPageModel>(newPages2, (v) => { v.Init(url, title, showHeaderFooter); }, Constants.isAnimated);
                                     }
                                     catch (Exception ex)
                                     {
@@ -440,7 +440,7 @@ namespace MasterApp
                 // or, before any such tap, the home page that the tap popped to shows the alert.
                 if (!Network.hasConnectivity())
                 {
-                    await (page ?? (ContentPage)that.GetPageFromCache<MasterAppPageModel>()).DisplayAlert("Netzwerk", "Es besteht keine Internetverbindung. Um alle Funktionen der Xperts App nutzen zu können ist eine Vernindung zum Internet zwingend erforderlich.", "OK");
+                    await (page ?? (ContentPage)pageModel.GetPageFromCache<MasterAppPageModel>()).DisplayAlert("Netzwerk", "Es besteht keine Internetverbindung. Um alle Funktionen der Xperts App nutzen zu können ist eine Vernindung zum Internet zwingend erforderlich.", "OK");
                 }
 
             }

@@ -284,14 +284,14 @@ namespace MasterApp
             } else
             {
                 var auxDownloadFiles = downloadFiles.GetEnumerator();
-                var _remoteFiles = new List<string>();
+                var remoteFiles = new List<string>();
 
                 while (auxDownloadFiles.MoveNext())
                 {
-                    _remoteFiles.Add(auxDownloadFiles.Current.remotePath);
+                    remoteFiles.Add(auxDownloadFiles.Current.remotePath);
                 }
 
-                totalSizeDownloadFiles = extNet.getRemoteFileSizes(_remoteFiles);
+                totalSizeDownloadFiles = extNet.getRemoteFileSizes(remoteFiles);
                 return totalSizeDownloadFiles;
             }
         }

@@ -261,13 +261,12 @@ namespace MasterApp
 				return new string[0][];
 			}
 			string[][] ret = new string[arraylength][];
-			var enum1 = list.GetEnumerator();
+			var enumerator = list.GetEnumerator();
 			int i = 0;
 
-			while (enum1.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				var item = enum1.Current;
-				ret[i] = enum1.Current.ToArray();
+				ret[i] = enumerator.Current.ToArray();
 				i++;
 			}
 			if (i == 0)
@@ -432,17 +431,17 @@ namespace MasterApp
 
 		public static NavItemModel getNavItemFromID(List<NavItemModel> navItems, int navID)
 		{
-			var enum1 = navItems.GetEnumerator();
-			while (enum1.MoveNext())
+			var enumerator = navItems.GetEnumerator();
+			while (enumerator.MoveNext())
 			{
-				var langItem = enum1.Current;
-				if (langItem.ID == navID)
+				var navItem = enumerator.Current;
+				if (navItem.ID == navID)
 				{
-					return langItem;
+					return navItem;
 				}
-				if (langItem.hasChildren)
+				if (navItem.hasChildren)
 				{
-					NavItemModel tmp = Tools.getNavItemFromID(langItem.children, navID);
+					NavItemModel tmp = Tools.getNavItemFromID(navItem.children, navID);
 					if (tmp != null)
 					{
 						return tmp;
@@ -691,8 +690,8 @@ namespace MasterApp
 
 		public static void LogStringList(List<string> list)
 		{
-			var enum1 = list.GetEnumerator();
-			while (enum1.MoveNext())
+			var enumerator = list.GetEnumerator();
+			while (enumerator.MoveNext())
 			{
 			}
 		}

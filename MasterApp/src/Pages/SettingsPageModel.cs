@@ -73,8 +73,8 @@ namespace MasterApp.Pages
             AppProperties.UserPassword = UserPassword_str;
             
             RestService restService = new RestService();
-            var rez = await restService.userLoginXP();
-            if(rez)
+            var loginResult = await restService.userLoginXP();
+            if(loginResult)
             {
                 await page.DisplayAlert("Login", Resources.AppResource.login_success, "OK");
                 SettingsLocal.Default.reloadMenu = true;
