@@ -21,7 +21,7 @@ namespace MasterApp {
         public static string baseURL = "https://app.example/api/v1/XpertsDuell/";
         public static string baseURLDev = "https://app.example/api/v1/XpertsDuell/";
         public static string WP_Menu_Name = "app_menu";
-        public static int menuType = 2;
+        public static int menuType = (int)DisplayHelper.MenuType.LIST;
 
         public static string URL_Scheme = "xperts";
         public static bool addHeadersToWebView = true;

@@ -56,7 +56,7 @@ namespace MasterApp
         public static string survURL = "";
         public static string baseURLDev = "";
         public static string baseWebURL = "";
-        public static int menuType = 0;
+        public static int menuType = (int)DisplayHelper.MenuType.DEFAULT;
 
         public static string URL_Scheme = "appconnect";
         public static bool showCategories = false;

@@ -34,7 +34,6 @@ namespace MasterApp
         /// </summary>
         public async static void showQRScanner(ContentPage currentPage, ContentPage page, NavigationControl nc) {
 
-            var currenCP = currentPage;
             var stackLayout = new StackLayout
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -59,7 +58,7 @@ namespace MasterApp
             };
 
             abortButton.Clicked += (s, e) => {
-                currenCP.Navigation.PopAsync(); // pop back to previous page
+                currentPage.Navigation.PopAsync(); // pop back to previous page
             };
 
             stackLayout.Children.Add(abortButton);
@@ -84,7 +83,7 @@ namespace MasterApp
                 {
                     // The scanner is popped before anything opens, so the module or web page lands
                     // on top of the caller rather than the scanner.
-                    await currenCP.Navigation.PopAsync();
+                    await currentPage.Navigation.PopAsync();
 
                     // check if valid mApp QR
                     if(result.Text.StartsWith(ConstantsCommon.QR_URL_Scheme, System.StringComparison.CurrentCultureIgnoreCase)) {
@@ -116,7 +115,7 @@ namespace MasterApp
             };
 
                 // Navigate to our scanner page
-            await currenCP.Navigation.PushAsync(scanPage);
+            await currentPage.Navigation.PushAsync(scanPage);
 
             // Records the scanner in the local page stack once the push has completed.
             SettingsLocal.Default.PageStack.Add("qr");
@@ -331,8 +330,7 @@ namespace MasterApp
                             int j = 0;
                             foreach (NavItemModel submenu in navItem.children) {
                                                                 
-                                // Despite its name, skip2 being true means the submenu is kept.
-                                bool skip2 = true;
+                                bool keepSubmenu = true;
 
                                 if (submenu.meta_name != "" && submenu.meta_name == "gdrive_folder" && AppProperties.UserGDriveURL != "")
                                 {
@@ -340,7 +338,7 @@ namespace MasterApp
                                 }
                                 if (submenu.meta_name == "gdrive_folder" && AppProperties.UserGDriveURL == "")
                                 {
-                                    skip2 = false;
+                                    keepSubmenu = false;
                                 }
 
                                 if(submenu.show_on_startup == 1 && SettingsLocal.Default.startUpInfoShown < 1)
@@ -348,7 +346,7 @@ namespace MasterApp
                                     SettingsLocal.Default.startUpInfoShown++;
                                     nc.TapCommandExecute("webview", submenu.url, submenu.title, null, 0, submenu.show_header_footer, submenu.open_new_window);
                                 }
-                                if (skip2 && submenu.hide_element != 1)
+                                if (keepSubmenu && submenu.hide_element != 1)
                                 {
                                     
                                     HorizontalNavItem menu2 = new HorizontalNavItem(submenu.title, submenu.url, submenu.icon, submenu);
@@ -448,9 +446,7 @@ namespace MasterApp
 
             if (width == 0)
             {
-                var wc = mainDisplayInfo.Width;
-                wc /= mainDisplayInfo.Density;
-                width = wc;
+                width = mainDisplayInfo.Width / mainDisplayInfo.Density;
             }
 
             newMenu.TranslationX = dir * width;

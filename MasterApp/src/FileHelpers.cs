@@ -295,13 +295,9 @@ namespace MasterApp
         {
             var fileName = Path.GetFileName(m.elements[0].url);
 
-            this.getExtension(fileName);
-
-            var orgFileNme = fileName;
-
             // Builds "<sid>_file_<id>.<ext>". For example sid 3, id 7 and url ".../doc.pdf" give
             // "3_file_7.pdf". With no dot in the url name the result ends in ".".
-            fileName = m.sid + "_file_" + m.id + "." + this.getExtension(orgFileNme);
+            fileName = m.sid + "_file_" + m.id + "." + this.getExtension(fileName);
 
             return fileName;
         }
@@ -422,9 +418,7 @@ namespace MasterApp
                 rm.result.Add(rem);
             }
 
-            PositionModel pm = new PositionModel();
-
-            pm = await this.GetPosition();
+            PositionModel pm = await this.GetPosition();
 
             URLModel u = new URLModel();
             u.location = pm;

@@ -487,7 +487,6 @@ namespace MasterApp
 
         public async Task ReloadData()
         {
-            var fRead = new FileHelpers();
             var navMenuData = new ObservableCollection<SimpleItem>();
             bool burgerHasItems = false;
 

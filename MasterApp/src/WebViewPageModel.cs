@@ -176,7 +176,7 @@ namespace MasterApp
 		public void Navigating(object sender, WebNavigatingEventArgs e)
 		{
 			if(e != null) {
-				actualURL = e.Url.ToString();
+				actualURL = e.Url;
 				// Only non-iOS platforms reroute PDFs; the Google-prefix check stops the viewer
 				// URL, which itself ends in .pdf, from being rerouted again in a loop.
 				if (Path.GetFileName(e.Url).ToLower().EndsWith(".pdf",System.StringComparison.CurrentCulture) == true && e.Url.StartsWith(googleString,System.StringComparison.CurrentCulture) == false && Device.RuntimePlatform != Device.iOS)

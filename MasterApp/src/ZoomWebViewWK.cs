@@ -22,7 +22,7 @@ namespace MasterApp
         {
             // On iOS the URL is only published as a "webview" message, and a subscriber has to
             // load it. Other platforms set Source directly.
-            if(Xamarin.Forms.Device.RuntimePlatform == "iOS")
+            if(Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS)
             {
                 Xamarin.Forms.MessagingCenter.Send(url, "webview");
             }

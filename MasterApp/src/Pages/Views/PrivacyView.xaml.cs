@@ -25,9 +25,7 @@ namespace MasterApp.Pages.Views
             InitializeComponent();
             ReloadData();
             
-            bool setCookie = AppProperties.PrivacyAccepted;
-
-            Privacy_Switch.IsToggled = setCookie;
+            Privacy_Switch.IsToggled = AppProperties.PrivacyAccepted;
             // Set only after the switch takes the stored value, because setting IsToggled raises
             // Toggled; the handler then ignores it instead of saving it back, logging out or
             // navigating.
